@@ -30,7 +30,9 @@ public class Game
             player.AddComponent<CharacterController>();
             player.AddComponent<PlayerMovement>().Set("speed", 5.0f).Set("jumpPower", 8.0f);
             player.AddComponent<PlayerBehaviour>().Set("bloodParticles", player.AddComponent<ParticleSystem>()).Set("fireballObject", fireball);
-            player.AddComponent<EntityUIBehaviour>().Set("healthBar", player.AddComponent<Slider>()).GetComponent<Slider>().maxValue = 100;
+            var healthBar = player.AddComponent<Slider>();
+            healthBar.maxValue = 100;
+            player.AddComponent<EntityUIBehaviour>().Set("healthBar", healthBar);
             player.AddComponent<NetworkObject>().SpawnAsPlayerObject(id);
         }
         var mob = new GameObject("Mob");
@@ -59,9 +61,9 @@ public class Game
             {
                 game.players[0].GetComponent<PlayerBehaviour>().DamagePlayerServerRpc(ulong.Parse(words[1]), int.Parse(words[2]));
             }
-            for (int i = int.TryParse(first, out int n) ? n : 1; i > 0 && first != "hit"; i--)
+            else
             {
-                game.Frame(words);
+                for (int i = int.TryParse(first, out int n) ? n : 1; i > 0; i--) game.Frame(words);
             }
             foreach (var p in game.players)
             {
