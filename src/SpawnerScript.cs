@@ -46,6 +46,7 @@ public class SpawnerScript : NetworkBehaviour
 
         //Spawn on server
         GameObject netObj = Instantiate(spawnObject);
+        netObj.transform.position = transform.position;
 
         if (NavMesh.SamplePosition(transform.position, out NavMeshHit hit, float.PositiveInfinity, NavMesh.AllAreas))
         {
@@ -61,7 +62,6 @@ public class SpawnerScript : NetworkBehaviour
             netObj.GetComponent<NavMeshAgent>().areaMask = 1 << 0 | 1 << 3 | 1 << 1 | 1 << 2;
         }
 
-        netObj.transform.position = transform.position;
         netObj.GetComponent<NetworkObject>().Spawn();
     }
 }

@@ -88,8 +88,10 @@ public class GameTests
     [Fact]
     public void SpawnsMobAtOnceAndEveryFiveSeconds()
     {
+        GameObject.Find("Spawner").transform.position = new Vector3(0, 1, 0);
         game.Frame();
         GameObject mob = GameObject.Find("Mob(Clone)");
+        Assert.Equal(0, mob.transform.position.y);
         Assert.True(mob.GetComponent<NetworkObject>().IsSpawned);
         Assert.Contains(mob.GetComponent<NavMeshAgent>().areaMask, new[] { 23, 15 });
         Frames(49);
