@@ -160,7 +160,7 @@ public class PlayerBehaviour : NetworkBehaviour
         }
         
         //Update health for all clients based on object and health info
-        NetworkObjectReference playerRef = (NetworkObjectReference)NetworkManager.Singleton.ConnectedClients[playerID].PlayerObject;
+        NetworkObjectReference playerRef = NetworkManager.Singleton.ConnectedClients[playerID].PlayerObject;
         DamagePlayerClientRpc(playerID, damage, playerRef);
     }
 
