@@ -32,10 +32,10 @@ public class PlayerBehaviour : NetworkBehaviour
         
         //Spawn player networked
         mainCamera = transform.Find("Main Camera").gameObject;
-        Vector3 spawnPsn = GameObject.Find("PlayerSpawn").transform.position + new Vector3(
+        Vector3 spawnPos = GameObject.Find("PlayerSpawn").transform.position + new Vector3(
             transform.position.x + Random.Range(-5.0f, 5.0f), transform.position.y,
             transform.position.z + Random.Range(-5.0f, 5.0f));
-        SpawnPlayerServerRpc(gameObject, spawnPsn);
+        SpawnPlayerServerRpc(gameObject, spawnPos);
     }
 
     /// <summary>
